@@ -18,12 +18,13 @@ using SecondOpinion.RESTApi.v1;
 using SecondOpinion.Dashboard;
 using SecondOpinion.SignalRHubs;
 
-using OralHealth;
 using OHRACRequest = FormPlugin_OralHealth.RESTApi.v1.Access.ContentModel.Request;
-using OHRACResponse = FormPlugin_OralHealth.RESTApi.v1.Access.ContentModel.Response;
+using OHRACResponse = FormPlugin_OralHealth.RESTApi.OHRACResponse;
 
 namespace FormPlugin_OralHealth.RESTApi.Controllers
 {
+    using OralHealth = global::FormPlugin_OralHealth;
+
     public class OralHealthFormController : ApiController
     {
         ISecondOpinionBus Bus = SecondOpinionBus.Instance;
