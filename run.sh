@@ -31,7 +31,8 @@ start_database() {
         service mariadb start >/dev/null
         cat /run/mysqld/mysqld.pid > "$BUILD/mariadb.pid"
     fi
-    if [ "${1:-}" = fresh ]; then mariadb -e "DROP DATABASE IF EXISTS oralhealth"; fi
+    # The host stand-in keeps its data in memory, so each start begins with an empty database too.
+    mariadb -e "DROP DATABASE IF EXISTS oralhealth"
     mariadb -e "CREATE DATABASE IF NOT EXISTS oralhealth;
         CREATE USER IF NOT EXISTS 'oralhealth'@'127.0.0.1' IDENTIFIED BY 'oralhealth';
         CREATE USER IF NOT EXISTS 'oralhealth'@'localhost' IDENTIFIED BY 'oralhealth';
@@ -81,7 +82,7 @@ run_tests() {
     local packages runner out=0
     packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')"
     runner="$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
-    ORALHEALTH_URL="$URL" \
+    ORALHEALTH_URL="$URL" ORALHEALTH_LOG="$BUILD/site/App_Data/site.log" \
     ORALHEALTH_AUTHTOKEN="$(grep -oP 'key="AuthToken" value="\K[^"]+' "$ROOT/stubs/site/web.config")" \
         mono "$runner" "$ROOT/tests/FormPlugin-OralHealth.Tests/bin/Release/net48/FormPlugin-OralHealth.Tests.dll" \
         -noshadow -xml "$BUILD/test-results.xml" || out=$?
@@ -108,7 +109,7 @@ case "${1:-start}" in
     test)
         install_missing
         trap stop EXIT
-        start_database fresh
+        start_database
         build
         start_servers
         run_tests

@@ -14,11 +14,6 @@ namespace SecondOpinion
         User _currentUser;
         bool _signInChecked;
 
-        protected SOFormBasePage()
-        {
-            LoadComplete += (sender, e) => Page_LoadComplete(sender, e);
-        }
-
         public ISecondOpinionBus Bus { get { return SecondOpinionBus.Instance; } }
 
         public string Version { get { return typeof(SOFormBasePage).Assembly.GetName().Version.ToString(); } }
@@ -70,6 +65,7 @@ namespace SecondOpinion
 
         protected abstract void OpenObject(int objectID);
 
+        /// <summary>Wired to LoadComplete by the page's AutoEventWireup.</summary>
         protected virtual void Page_LoadComplete(object sender, EventArgs e)
         {
         }
@@ -126,7 +122,7 @@ public class ViewDocumentHeader : UserControl
 {
     public void LoadPatient(SecondOpinion.Patient patient)
     {
-        ViewState["Header"] = "Patient: " + patient.FirstName + " " + patient.LastName + " (" + patient.VisibleID + ")";
+        ViewState["Header"] = "Patient: " + patient.FirstName + " " + patient.LastName + " (" + patient.VisibleID + "), born " + patient.DateOfBirth.ToString("yyyy-MM-dd");
     }
 
     public void LoadDocument(int documentID)

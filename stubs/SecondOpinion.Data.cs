@@ -178,7 +178,7 @@ namespace SecondOpinion
             return new T();
         }
 
-        /// <summary>Stores the entity under the next ID of its type and links it where it is read.</summary>
+        /// <summary>Stores the entity under the next ID of its type (unless it has one) and links it where it is read.</summary>
         public T Add<T>(T entity)
         {
             lock (Tables)
@@ -187,8 +187,8 @@ namespace SecondOpinion
                 var key = type.GetProperty(type.Name + "ID");
                 int last;
                 LastIDs.TryGetValue(type, out last);
-                LastIDs[type] = ++last;
-                key.SetValue(entity, last);
+                if ((int)key.GetValue(entity) == 0) key.SetValue(entity, ++last);
+                LastIDs[type] = Math.Max(last, (int)key.GetValue(entity));
                 Table<T>().Add(entity);
                 var patient = entity as Patient;
                 if (patient != null && patient.Site != null) patient.Site.Patients.Add(patient);

@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Linq;
 using MySqlConnector;
 using Xunit;
@@ -10,7 +9,8 @@ namespace FormPlugin_OralHealth.Tests
     {
         static object Scalar(string sql)
         {
-            using (var connection = new MySqlConnection(ConfigurationManager.ConnectionStrings["fpOralHealthDbContext"].ConnectionString))
+            using (var context = new fpOralHealthDbContext())
+            using (var connection = new MySqlConnection(context.Database.Connection.ConnectionString))
             {
                 connection.Open();
                 return new MySqlCommand(sql, connection).ExecuteScalar();
