@@ -85,7 +85,7 @@ namespace FormPlugin_OralHealth.RESTApi.Controllers
                             {
                                 _Log.Info("OralHealthFormController RESTAPI POST : Post() : (Duplicate Post found)");
                                 response = new OHRACResponse.OralHealthFormResponse(RO_DB);
-                                return Request.CreateResponse<OHRACResponse.OralHealthFormResponse>(statusCode, response);
+                                return Request.CreateResponse<OHRACResponse.OralHealthFormResponse>(HttpStatusCode.OK, response);
                             }
                         }
                     }
@@ -458,6 +458,7 @@ namespace FormPlugin_OralHealth.RESTApi.Controllers
                             if( OralHealthFormRequest.PalpitationPain != null) RO_DB.PalpitationPain = OralHealthFormRequest.PalpitationPain;
                             if( OralHealthFormRequest.PrevFindings != null) RO_DB.PrevFindings = OralHealthFormRequest.PrevFindings;
                             if( OralHealthFormRequest.CommentsAndAdditInfo != null) RO_DB.CommentsAndAdditInfo = OralHealthFormRequest.CommentsAndAdditInfo;
+                            if( OralHealthFormRequest.PostID != null) RO_DB.PostID = OralHealthFormRequest.PostID;
                             
                             UOW3.DbContext.Add<OralHealth.OralHealth>(RO_DB);
                             UOW3.SaveChanges();
