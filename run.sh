@@ -19,6 +19,7 @@ install_missing() {
     command -v fastcgi-mono-server4 >/dev/null || missing+=(mono-fastcgi-server4)
     command -v nginx >/dev/null || missing+=(nginx-light)
     command -v mariadbd >/dev/null || missing+=(mariadb-server)
+    command -v curl >/dev/null || missing+=(curl)
     if [ ${#missing[@]} -gt 0 ]; then
         apt-get update -q
         DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${missing[@]}"
