@@ -53,6 +53,7 @@ build() {
 }
 
 start_servers() {
+    if curl -s -o /dev/null "$URL"; then echo "$URL already answers: stop that server first" >&2; return 1; fi
     : > "$PIDS"
     fastcgi-mono-server4 /applications=/:"$BUILD/site" /socket=tcp:127.0.0.1:"$FCGI_PORT" \
         /logfile="$BUILD/logs/fastcgi.log" /loglevels=Standard > "$BUILD/logs/fastcgi.out" 2>&1 &
