@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Builds the plug-in, lays it out in the example host site under build/, and serves it:
-#   ./run.sh start   install what is missing, start MariaDB, fastcgi-mono-server4 and nginx, print the URLs
-#   ./run.sh test    the same on an empty database, run the tests, stop what it started
+#   ./run.sh start   install what is missing, start MariaDB (with an empty database), fastcgi-mono-server4
+#                    and nginx, print the URLs
+#   ./run.sh test    the same, run the tests, stop what it started
 #   ./run.sh stop    stop what ./run.sh start started
 # Settings: ORALHEALTH_PORT (web, 8080), ORALHEALTH_FCGI_PORT (9000).
 set -euo pipefail
@@ -47,7 +48,7 @@ build() {
     mkdir -p "$BUILD/site/bin" "$BUILD/site/App_Data" "$BUILD/site/Plugins/OralHealth" "$BUILD/logs" "$BUILD/nginx-tmp"
     cp -r "$ROOT/stubs/site/." "$BUILD/site/"
     rm "$BUILD/site/nginx.conf"
-    if [ -f "$ROOT/src/OralHealthForm.aspx" ]; then cp "$ROOT/src/OralHealthForm.aspx" "$BUILD/site/Plugins/OralHealth/"; fi
+    cp "$ROOT/src/OralHealthForm.aspx" "$BUILD/site/Plugins/OralHealth/"
     cp "$ROOT"/src/bin/Release/net48/*.dll "$BUILD/site/bin/"
     sed -e "s|@BUILD@|$BUILD|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" "$ROOT/stubs/site/nginx.conf" > "$BUILD/nginx.conf"
 }

@@ -30,13 +30,15 @@ namespace FormPlugin_OralHealth.Tests
         /// <summary>POSTs the request to the plug-in's controller; the reply's status and JSON.</summary>
         public static async Task<Tuple<HttpStatusCode, JToken>> Post(JObject request, string token = null)
         {
-            await Install();
+            await Installed.Value;
             var response = await Http.PostAsync(Url + "/api/OralHealthForm?AuthToken=" + (token ?? Token),
                 new StringContent(request.ToString(), Encoding.UTF8, "application/json"));
             return Tuple.Create(response.StatusCode, JToken.Parse(await response.Content.ReadAsStringAsync()));
         }
 
         /// <summary>The first unsigned visit installs the plug-in; the form pages of the tests need its document type.</summary>
+        public static readonly Lazy<Task<HttpResponseMessage>> Installed = new Lazy<Task<HttpResponseMessage>>(Install);
+
         public static async Task<HttpResponseMessage> Install()
         {
             return await Http.GetAsync(FormUrl + "OralHealthForm.aspx");
@@ -51,7 +53,7 @@ namespace FormPlugin_OralHealth.Tests
 
         public static async Task<FormPage> Open(string query)
         {
-            await Site.Install();
+            await Site.Installed.Value;
             return Parse(await Site.Http.GetStringAsync(Site.FormUrl + "OralHealthForm.aspx?AuthToken=" + Site.Token + query));
         }
 
