@@ -50,7 +50,7 @@ build() {
     rm "$BUILD/site/nginx.conf"
     cp "$ROOT/src/OralHealthForm.aspx" "$BUILD/site/Plugins/OralHealth/"
     cp "$ROOT"/src/bin/Release/net48/*.dll "$BUILD/site/bin/"
-    sed -e "s|@BUILD@|$BUILD|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" "$ROOT/stubs/site/nginx.conf" > "$BUILD/nginx.conf"
+    sed -e "s|@USER@|$(id -un)|g" -e "s|@BUILD@|$BUILD|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI_PORT@|$FCGI_PORT|g" "$ROOT/stubs/site/nginx.conf" > "$BUILD/nginx.conf"
 }
 
 start_servers() {
