@@ -16,7 +16,7 @@ namespace FormPlugin_OralHealth
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (CurrentUserID > 0 || Request["webview"] != null)
+            if (CurrentUserID > 0)
             {
                 ScriptManager1.Scripts.Add(new ScriptReference(ResolveUrl("~/scripts/common.js?v=" + Version)));
                 ScriptManager1.Scripts.Add(new ScriptReference(ResolveUrl("~/scripts/soform.js?v=" + Version)));

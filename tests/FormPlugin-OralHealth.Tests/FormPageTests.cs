@@ -140,6 +140,10 @@ namespace FormPlugin_OralHealth.Tests
             Assert.False(form.Has("btnEdit") || form.Has("btnNavigate") || form.Has("btnOpen"));
             Assert.DoesNotContain("document-header", form.Html);
             Assert.Contains("Audit: Action=Open Source=RESTApi", Site.Log());
+
+            var unsigned = await Site.Http.GetAsync(Site.FormUrl + "OralHealthForm.aspx?webview=1&ObjectID=" + id);
+            Assert.Equal(HttpStatusCode.Found, unsigned.StatusCode);
+            Assert.EndsWith("/signin.aspx", unsigned.Headers.Location.ToString());
         }
     
         [Fact]
