@@ -802,7 +802,7 @@ namespace FormPlugin_OralHealth
             lblPrevFindings.Text = HttpUtility.HtmlEncode(oralHealth.PrevFindings);
             txtCommentsAdditionalInfo.Text = oralHealth.CommentsAndAdditInfo;
             lblAdditionalComments.Text = HttpUtility.HtmlEncode(oralHealth.CommentsAndAdditInfo);
-            lblProvDiag.Text = provDiag;
+            lblProvDiag.Text = HttpUtility.HtmlEncode(provDiag);
             if (string.IsNullOrEmpty(referralID))
             {
                 btnOpen.Visible = false;
@@ -1032,7 +1032,7 @@ namespace FormPlugin_OralHealth
 
         private string getOtherValue(string value)
         {
-            string[] parts = value.Split(':');
+            string[] parts = value.Split(new[] { ':' }, 2);
             if (parts.Count() > 1)
             {
                 return parts[1].TrimStart(' ');

@@ -53,7 +53,8 @@ namespace FormPlugin_OralHealth.Tests
             request["Patient_LastName"] = "Kgosi";
             request["Occupation"] = "Miner";
             request["Smoker"] = "Yes";
-            request["MedHistOther"] = "Other: Asthma";
+            request["MedHistOther"] = "Other: Asthma, inhaler at 08:00";
+            request["Referral_Body"] = "Painful ulcer <1 cm & tender";
             var reply = await Site.Post(request);
 
             Assert.Equal(HttpStatusCode.OK, reply.Item1);
@@ -71,14 +72,14 @@ namespace FormPlugin_OralHealth.Tests
             }
             Assert.Equal((int)body["DocumentID"], row.DocumentID);
             Assert.Equal("Yes", row.Smoker);
-            Assert.Equal("Other: Asthma", row.MedHistOther);
+            Assert.Equal("Other: Asthma, inhaler at 08:00", row.MedHistOther);
             Assert.Equal("", row.ComplaintPain);
             Assert.Equal("", row.CommentsAndAdditInfo);
 
             var form = await FormPage.Open("&ObjectID=" + row.DocumentID);
             Assert.Contains("Lesedi Kgosi (" + visibleID + "), born 1990-02-03", form.Html);
-            Assert.Equal("Painful ulcer for two weeks", form.Label("lblProvDiag"));
-            Assert.Equal("Asthma", (await form.Click("btnEdit")).Value("txtMHOther"));
+            Assert.Contains(">Painful ulcer &lt;1 cm &amp; tender</span>", form.Html);
+            Assert.Equal("Asthma, inhaler at 08:00", (await form.Click("btnEdit")).Value("txtMHOther"));
 
             Thread.Sleep(500);
             var log = Site.Log();
