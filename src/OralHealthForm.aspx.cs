@@ -256,7 +256,7 @@ namespace FormPlugin_OralHealth
                     oDocumentType.ViewPageName = "Plugins/OralHealth/OralHealthForm.aspx";
                     oDocumentType.LargeIcon = "OralHealth-128.png";
                     oDocumentType.ParentIDType = "Referral";
-                    oDocumentType.PAssembly = oPAssembly;
+                    oDocumentType.PAssembly = oPAssembly ?? oDataContextScope.DbContext.PAssemblys.First(p => p.Namespece == "FormPlugin_OralHealth");
                     oDataContextScope.DbContext.Add(oDocumentType);
                     oDataContextScope.SaveChanges();
 

@@ -504,7 +504,7 @@ namespace FormPlugin_OralHealth.RESTApi.Controllers
             catch (Exception e)
             {
                 _Log.Info("OralHealthFormController RESTAPI POST : Post() : Exception=" + e.ToString());
-                return Request.CreateResponse<string>(HttpStatusCode.InternalServerError, e.ToString());
+                return Request.CreateResponse<string>(HttpStatusCode.InternalServerError, "An error occurred while processing the request.");
             }
         
         }
