@@ -221,9 +221,7 @@ namespace FormPlugin_OralHealth.RESTApi.Controllers
                                         break;
                                     case "tabUR":
                                         bool isRestricted = s.User.RestrictedSpecialist;
-                                        List<Specialty> iSpecs = isRestricted ? UOW2.DbContext.Specialties.Where(sp => sp.Doctors.Any(d => d.User.UserID == s.User.UserID)).ToList() : null;
-
-                                        IList<Specialty> specialties = iSpecs;
+                                        IList<Specialty> specialties = isRestricted ? UOW2.DbContext.Specialties.Where(sp => sp.Doctors.Any(d => d.User.UserID == s.User.UserID)).ToList() : null;
                                         if (
                                             !referral.isPublic
                                             &&
@@ -514,28 +512,27 @@ namespace FormPlugin_OralHealth.RESTApi.Controllers
         private System.Net.HttpStatusCode checkRequired(OHRACRequest.OralHealthFormRequest OralHealthFormRequest) {
             bool requiredFailure = false;
             DateTime epochDate = DateTime.Parse("1/1/1000");
-            ILog l = SecondOpinionBus.Instance.Log;
             if (String.IsNullOrEmpty(OralHealthFormRequest.Patient_VisibleID))
             {
-                l.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Patient_VisibleID is null or empty");
+                _Log.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Patient_VisibleID is null or empty");
                 requiredFailure = true;
             }
 
             if ( OralHealthFormRequest.Patient_DOB <= epochDate )
             {
-                l.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Patient_DOB is <= epochDate");
+                _Log.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Patient_DOB is <= epochDate");
                 requiredFailure = true;
             }
 
             if (String.IsNullOrEmpty(OralHealthFormRequest.Referral_Summary))
             {
-                l.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Referral_Summary is null or empty");
+                _Log.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Referral_Summary is null or empty");
                 requiredFailure = true;
             }
 
             if (OralHealthFormRequest.Referral_Urgency <= 0)
             {
-                l.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Referral_Urgency is <= 0");
+                _Log.Info("OralHealthFormController RESTAPI POST : checkRequired() : BadRequest : Referral_Urgency is <= 0");
                 requiredFailure = true;
             }
 
